@@ -6,7 +6,7 @@ using UnityEngine;
 /// One tile of a cube face; raising it lifts its centre vertex and the shared corner and edge
 /// vertices of neighbouring tiles, keeping the terrain seamless.
 /// </summary>
-public class Case : MonoBehaviour
+public partial class Case : MonoBehaviour
 {
     public float pull = 0.5f;
 

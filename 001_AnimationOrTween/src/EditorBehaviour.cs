@@ -7,6 +7,10 @@ public class EditorBehaviour : MonoBehaviour {
 		// Wipes all saved preferences, including progress and sound settings, each time the editor
 		// opens.
 		PlayerPrefs.DeleteAll();
+		GameSettings.settings["SceneType"] = "Editor";
+		GameSettings.settings["EditorMode"] = "Island";
+		GameSettings.settings["AutoNb"] = "true";
+		GameSettings.settings["NumberValue"] = "1";
 	}
 
     public void PlanetHasCome()

@@ -12,6 +12,7 @@ public class GameBehavior : MonoBehaviour {
     }
     void Start ()
     {
+		GameSettings.settings["SceneType"] = "Game";
 		Localization lz = Localization.instance;
 		
 		LEVEL = lz.Get("Level");

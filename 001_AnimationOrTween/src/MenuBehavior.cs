@@ -3,18 +3,6 @@ using System.Collections;
 using UnityEngine;
 using System;
 
-/// <summary>
-/// Each value is the board's side length, so casting a stored size back to Difficulty (as
-/// GameWinMsg does) yields the matching tier; 4 -&gt; EASY.
-/// </summary>
-public enum Difficulty
-{
-    EASY = 4,
-    NORMAL = 6,
-    HARD = 8,
-    VERY_HARD = 10
-}
-
 // for easier use just a centralized class,
 // can be moved into its own file or be put in
 // another class for level handling (maybe 

@@ -21,6 +21,7 @@ public class Tutorial : MonoBehaviour {
 	// Use this for initialization
 	void Start () 
 	{		
+		GameSettings.settings["SceneType"] = "Game";
 		if(PlayerPrefs.HasKey("LevelToLoad"))
 			PlayerPrefs.DeleteKey("LevelToLoad");
 		

@@ -43,7 +43,7 @@ public class MenuBehavior : MonoBehaviour
 	
 	private bool 	isGyroscopeOn = false;
 
-	private bool    isRandomBG = true;
+	private bool    isRandomBG = false;
 
 	private string TIME_COMPLETED;
 	private string LEVEL;

@@ -160,7 +160,7 @@ public class Nurikabe3D{
 
 
 
-		// Passes repeat while a pass still finds an oversized island.
+		// Passes repeat while a pass still trims an oversized island.
 		bool removed=true;
 		while(removed){
 			removed=false;
@@ -170,10 +170,9 @@ public class Nurikabe3D{
 					GetAdjacentIslandCases(mCases[i],lSizeIsland);
 					int size=lSizeIsland.Count;
 					if(size>GetMaxIslandSize(SIZE)){
-						removed=true;
 						Debug.Log("Big Island:"+size);
 						if(isRemovableIsleCase(mCases[i])){
-
+							removed=true;
 							mCases[i].mType=CaseType.WATER;
 						}
 					}

@@ -174,7 +174,7 @@ public static class Commands
 		sb.Append(count > 1 ? subtree.Substring(0, eol) + " (x" + count + ")" + subtree.Substring(eol) : subtree);
 	}
 
-	/// <summary>Rows top down: '#' raised, '~' water, a number, and '!' before a tile drawn in
+	/// <summary>Rows top down: '#' raised, '~' water, a number, and '!' after a tile drawn in
 	/// the wrong colour.</summary>
 	static void Faces(CreatePlanet cp, StringBuilder sb)
 	{
@@ -198,7 +198,7 @@ public static class Commands
 						if (t != null && !Host.Destroying(child.gameObject)) sym = t.text;
 					}
 					bool wrong = uv[i].x < c.GetComponent<MeshFilter>().mesh.uv[8].x - 0.5f;
-					sb.Append(wrong ? '!' : ' ').Append(sym.PadLeft(2));
+					sb.Append(sym.PadLeft(2)).Append(wrong ? '!' : ' ');
 				}
 				sb.Append('\n');
 			}

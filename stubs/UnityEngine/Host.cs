@@ -2,7 +2,8 @@
 // does the engine's part through this class: it builds scenes when asked, sets the frame time,
 // the screen and the input, and runs frames. The frame order follows Unity's: Start, Update,
 // coroutines and animations, LateUpdate, OnGUI, renderer visibility, destroy requests, then a
-// requested scene change. Exceptions and engine errors are logged and counted.
+// requested scene change. A new scene's scripts start as it is loaded. Exceptions and engine
+// errors are logged and counted.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -61,6 +62,8 @@ namespace UnityEngine
 			pendingScene = null;
 			Application.loadedLevelName = name;
 			if (BuildScene != null) BuildScene(name);
+			// The scene's scripts start before anything can reach them.
+			StartAll();
 		}
 
 		/// <summary>Forgets the scene, time, input, preferences in memory and the log.</summary>
@@ -86,17 +89,7 @@ namespace UnityEngine
 			Time.time += FrameTime;
 			Time.frameCount++;
 			Input.BeginFrame();
-			for (int pass = 0; pass < 20; pass++)
-			{
-				List<MonoBehaviour> toStart = Live(false);
-				if (toStart.Count == 0) break;
-				foreach (MonoBehaviour b in toStart)
-				{
-					if (b.started || b.destroyed || !b.gameObject.activeInHierarchy || !b.enabled) continue;
-					b.started = true;
-					Call(b, "Start");
-				}
-			}
+			StartAll();
 			foreach (MonoBehaviour b in Live(true)) if (Ready(b)) Call(b, "Update");
 			StepCoroutines();
 			foreach (GameObject go in objects.ToArray())
@@ -108,6 +101,23 @@ namespace UnityEngine
 			ProcessDestroy();
 			Input.EndFrame();
 			if (pendingScene != null) LoadScene(pendingScene);
+		}
+
+		/// <summary>Start once on each active, enabled component that has not started, including
+		/// those created meanwhile.</summary>
+		static void StartAll()
+		{
+			for (int pass = 0; pass < 20; pass++)
+			{
+				List<MonoBehaviour> toStart = Live(false);
+				if (toStart.Count == 0) break;
+				foreach (MonoBehaviour b in toStart)
+				{
+					if (b.started || b.destroyed || !b.gameObject.activeInHierarchy || !b.enabled) continue;
+					b.started = true;
+					Call(b, "Start");
+				}
+			}
 		}
 
 		static bool Ready(MonoBehaviour b) { return !b.destroyed && b.enabled && b.gameObject.activeInHierarchy; }

@@ -68,7 +68,6 @@ namespace UnityEngine
 			mVertices = v.ToArray(); mNormals = n.ToArray(); mUv = uvs.ToArray(); mTriangles = t.ToArray();
 			RecalculateBounds();
 		}
-		public void CombineMeshes(CombineInstance[] combine) { CombineMeshes(combine, true); }
 	}
 
 	public struct CombineInstance
@@ -167,7 +166,6 @@ namespace UnityEngine
 	{
 		bool m_Enabled = true;
 		public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
-		public bool isTrigger;
 	}
 
 	public class MeshCollider : Collider
@@ -296,7 +294,6 @@ namespace UnityEngine
 		public AnimationState this[string name] { get { AnimationState s; states.TryGetValue(name, out s); return s; } }
 
 		public bool isPlaying { get { foreach (AnimationState s in states.Values) if (s.enabled) return true; return false; } }
-		public bool IsPlaying(string name) { AnimationState s = this[name]; return s != null && s.enabled; }
 
 		/// <summary>Plays from the state's time at its speed; other clips stop.</summary>
 		public bool Play(string name)

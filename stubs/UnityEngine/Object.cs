@@ -171,7 +171,6 @@ namespace UnityEngine
 		[NonSerialized] internal bool started;
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Host.StartCoroutine(this, routine); }
-		public void StopAllCoroutines() { Host.StopCoroutines(c => c.owner == this); }
 		public static void print(object message) { Debug.Log(message); }
 	}
 
@@ -373,7 +372,6 @@ namespace UnityEngine
 			return new Vector3(v.x / localScale.x, v.y / localScale.y, v.z / localScale.z);
 		}
 
-		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
 		public Vector3 up { get { return rotation * Vector3.up; } }
 		public Vector3 right { get { return rotation * Vector3.right; } }

@@ -121,7 +121,6 @@ namespace UnityEngine
 		internal static void Clear() { EndFrame(); held = wasHeld = down = up = false; mousePosition = Vector3.zero; }
 
 		public static bool GetKey(KeyCode key) { return keys.Contains(key); }
-		public static bool GetKeyDown(KeyCode key) { return keys.Contains(key); }
 		public static bool GetMouseButton(int button) { return button == 0 && held; }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && down; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && up; }
@@ -131,7 +130,6 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Write(Convert.ToString(message, CultureInfo.InvariantCulture), false); }
-		public static void LogWarning(object message) { Write(Convert.ToString(message), false); }
 		public static void LogError(object message) { Write(Convert.ToString(message), true); }
 		/// <summary>Counted, as engine errors are.</summary>
 		public static void LogException(Exception e) { Host.Error(e.ToString()); }

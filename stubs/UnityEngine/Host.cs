@@ -221,7 +221,7 @@ namespace UnityEngine
 			foreach (Coroutine c in coroutines.ToArray()) if (which(c)) { c.done = true; coroutines.Remove(c); }
 		}
 
-		internal static void StopCoroutinesUnder(GameObject go)
+		internal static void StopInactiveCoroutines()
 		{
 			StopCoroutines(c => !c.owner.gameObject.activeInHierarchy);
 		}

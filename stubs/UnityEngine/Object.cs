@@ -212,14 +212,14 @@ namespace UnityEngine
 		public void SetActive(bool value)
 		{
 			activeSelfRaw = value;
-			if (!value) Host.StopCoroutinesUnder(this);
+			if (!value) Host.StopInactiveCoroutines();
 		}
 
 		public void SetActiveRecursively(bool state)
 		{
 			activeSelfRaw = state;
 			foreach (Transform child in transform) child.gameObject.SetActiveRecursively(state);
-			if (!state) Host.StopCoroutinesUnder(this);
+			if (!state) Host.StopInactiveCoroutines();
 		}
 
 		internal Component Attach(Component c)

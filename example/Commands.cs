@@ -149,7 +149,7 @@ public static class Commands
 		UILabel label = go.GetComponent<UILabel>();
 		if (label != null) sb.Append(" \"").Append(label.text.Replace("\n", "\\n")).Append('"');
 		UICheckbox box = go.GetComponent<UICheckbox>();
-		if (box != null) sb.Append(box.startsChecked ? " [x]" : " [ ]");
+		if (box != null) sb.Append(box.isChecked ? " [x]" : " [ ]");
 		GUITexture tex = go.GetComponent<GUITexture>();
 		if (tex != null) sb.Append(" texture=").Append(tex.texture == null ? "none" : tex.texture.name).Append(" color=").Append(tex.color);
 		sb.Append('\n');

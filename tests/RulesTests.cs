@@ -1,5 +1,8 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
@@ -67,17 +70,43 @@ public class RulesTests : GameTest
 		Run("send MainCamera CleanPlanet", "wait 1.5");
 		int size = Planet.PlanetSize;
 		float tile = 2f / size;
+		AssertLinked(Cells(size));
 		foreach (Case c in Cells(size))
+			foreach (Case n in c.nextCaseTab.Take(4))
+				Assert.True(Vector3.Distance(c.transform.position, n.transform.position) < tile * 1.5f);
+	}
+
+	/// <summary>Four distinct sides that link back, and each diagonal beside one of them.</summary>
+	static void AssertLinked(IEnumerable<Case> cells)
+	{
+		foreach (Case c in cells)
 		{
 			Case[] sides = c.nextCaseTab.Take(4).ToArray();
-			Assert.Equal(4, sides.Distinct().Count());
-			foreach (Case n in sides)
-			{
-				Assert.Contains(c, n.nextCaseTab.Take(4));
-				Assert.True(Vector3.Distance(c.transform.position, n.transform.position) < tile * 1.5f);
-			}
+			Assert.Equal(4, sides.Distinct().Count(n => n != null));
+			foreach (Case n in sides) Assert.Contains(c, n.nextCaseTab.Take(4));
 			foreach (Case d in c.nextCaseTab.Skip(4).Take(4).Where(d => d != null))
 				Assert.Contains(sides, n => n.nextCaseTab.Take(4).Contains(d));
+		}
+	}
+
+	[Fact]
+	public void TheGeneratorLinksItsOwnCellsAndEndsWithOneSea()
+	{
+		Nurikabe3D gen = new Nurikabe3D { SIZE = 4 };
+		typeof(Nurikabe3D).GetMethod("Start", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(gen, null);
+		Assert.Equal(96, gen.mCases.Count);
+		AssertLinked(gen.mCases);
+
+		foreach (Case c in gen.mCases) c.mType = CaseType.ISLE;
+		// With this seed an island stays over the size limit and none of its cells can be trimmed.
+		UnityEngine.Random.seed = 2;
+		Assert.True(Task.Run(gen.Generate).Wait(TimeSpan.FromSeconds(30)));
+		Assert.True(gen.CheckWater(new Dictionary<List<Case>, bool>()));
+		foreach (Case c in gen.mCases.Where(c => c.mType != CaseType.WATER))
+		{
+			int numbers = 0;
+			gen.CountAdjactentIsle(c, new List<Case>(), ref numbers);
+			Assert.Equal(1, numbers);
 		}
 	}
 

@@ -66,6 +66,7 @@ public class EditorTests : GameTest
 		Run("send MainCamera OnButtonIsland", "tap front " + water.posX + " " + water.posY, "wait 1.1");
 		Assert.False(water.HasNumber());
 		Assert.False(Raised(water));
+		Assert.Equal(CaseType.WATER, water.mType);
 
 		string file = Path.Combine(Data, "Resources", "4xLevel", "Level1.xml");
 		File.Delete(file);
@@ -74,6 +75,9 @@ public class EditorTests : GameTest
 		Assert.Equal(Cells(4).Select(c => (int)c.mType), saved.Select(c => c.mCaseType));
 		Run("send EditorLevelList/Level1 LoadLevel", "wait 1.5");
 		Assert.Equal(saved.Select(c => c.mCaseType == 2 ? c.mNumber : -c.mCaseType), Cells(4).Select(c => c.HasNumber() ? c.mNumber : -(int)c.mType));
+
+		Run("send EditorLevelList SelectDifficulty6", "send EditorLevelList Save");
+		Assert.False(File.Exists(Path.Combine(Data, "Resources", "6xLevel", "Level1.xml")));
 	}
 
 	[Fact]

@@ -9,7 +9,7 @@ public class BackgroundSelector : MonoBehaviour {
     public int BackgroundId;
 
 	// Use this for initialization
-	void Start () 
+	void Awake () 
 	{
         // Starts unhighlighted; SelectBackground on the parent highlights the matching id.
         Deactivate();

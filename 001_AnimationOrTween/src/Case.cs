@@ -225,6 +225,8 @@ public partial class Case : MonoBehaviour
             if (HasNumber())
             {
                 DeleteNumber();
+                mType = isIsland ? CaseType.ISLE : CaseType.WATER;
+                planet.CheckPlanet();
             }
         }
         else if (GameSettings.settings["EditorMode"] == "Number")

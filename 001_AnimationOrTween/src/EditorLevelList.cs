@@ -41,6 +41,7 @@ public class EditorLevelList : MonoBehaviour {
 	/// </summary>
 	public void init (int size, string aFolder) {
 		folder = aFolder;
+		selectedItem = null;
 		// The destroy coroutine is started but not awaited.
 		if (ui.cp != null) {
 			StartCoroutine(ui.cp.DestroyThePlanet ());

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 /// to a maximum size and numbered.
 /// </summary>
 public class Nurikabe3D{
-	public List<Case> mCases;
+	public List<Case> mCases=new List<Case>();
 	public int SIZE=8;
 	public float PERCENT_WATER=99;
 	public int NB_WATER_CASES_FIXED=142;
@@ -54,6 +54,7 @@ public class Nurikabe3D{
 		}
 		// Links cells by shared corners: two shared corners make a side neighbour, one makes a
 		// diagonal.
+		planes_count=mCases.Count;
 		for(int i1=0;i1<planes_count;i1++){
 			for(int j=0;j<planes_count;j++){
 				if(j==i1)
@@ -80,7 +81,7 @@ public class Nurikabe3D{
 				}
 				if(c1 != null && c2!= null){
 					mCases[i1].nextCaseRight=mCases[j];
-				}else if(c1 != null){
+				}else if(c1 != null && c0 == null){
 					mCases[i1].nextCaseUpRight=mCases[j];
 				}
 
@@ -92,7 +93,7 @@ public class Nurikabe3D{
 				}
 				if(c2 != null && c3!= null){
 					mCases[i1].nextCaseDown=mCases[j];
-				}else if(c2 != null){
+				}else if(c2 != null && c1 == null){
 					mCases[i1].nextCaseDownRight=mCases[j];
 				}
 
@@ -105,10 +106,10 @@ public class Nurikabe3D{
 				if(c3 != null && c0!= null){
 					mCases[i1].nextCaseLeft=mCases[j];
 				}else {
-					if(c3 != null){
+					if(c3 != null && c2 == null){
 						mCases[i1].nextCaseDownLeft=mCases[j];
 					}
-					if(c0 != null){
+					if(c0 != null && c1 == null){
 						mCases[i1].nextCaseUpLeft=mCases[j];
 					}
 				}
@@ -120,7 +121,7 @@ public class Nurikabe3D{
 		// Sixty percent of all cells; for SIZE 8 that is 384*60/100 = 230.
 		NB_WATER_CASES_FIXED=(int)(SIZE*SIZE*6*60/100);
 		List<Case> availableNextCases=new List<Case>();
-		availableNextCases.Add(mCases[ Random.Range(0,mCases.Count-1)]);
+		availableNextCases.Add(mCases[ Random.Range(0,mCases.Count)]);
 
 
 		List<Case> waterCases=new List<Case>();
@@ -129,7 +130,7 @@ public class Nurikabe3D{
 		int nbWater=NB_WATER_CASES_FIXED+ Random.Range(0,NB_WATER_CASES_VAR);
 		Case c=null;
 		for(int i=0;i<nbWater;i++){
-			int id=Random.Range(0,availableNextCases.Count-1);
+			int id=Random.Range(0,availableNextCases.Count);
 			waterCases.Add(availableNextCases[id]);
 			availableNextCases[id].mType=CaseType.WATER;
 			c=availableNextCases[id];
@@ -144,14 +145,14 @@ public class Nurikabe3D{
 			// With no candidate left, retry from random earlier water cells; if every one is used
 			// up, flooding stops.
 			while(availableNextCases.Count==0 && lResWater.Count!=0){
-				int index=Random.Range(0,lResWater.Count-1);
+				int index=Random.Range(0,lResWater.Count);
 				c=lResWater[index];
 				lResWater.RemoveAt(index);
 				availableNextCases.Clear();
 				AddAdjactentCases(availableNextCases,c);
 			}
 
-			if(lResWater.Count==0){
+			if(availableNextCases.Count==0){
 				break;
 			}
 
@@ -192,7 +193,7 @@ public class Nurikabe3D{
 		while(lIslands.Count>0){
 			// The count removes the whole island from lIslands, so each island gets one numbered
 			// cell and the loop ends.
-			Case lCase=lIslands[Random.Range(0,lIslands.Count-1)];
+			Case lCase=lIslands[Random.Range(0,lIslands.Count)];
 			int nb=GetNbAdjactentIsle(lCase,lIslands);
 			lCase.mNumber=nb;
 			lCase.mType=CaseType.ISLE_WITH_NUMBER;

@@ -20,11 +20,11 @@ public class OptionsBehavior : MonoBehaviour {
 
             if (musicOn == 0)
             {
-                GameObject.Find("MusicCheckBox").GetComponent<UICheckbox>().startsChecked = false;
+                GameObject.Find("MusicCheckBox").GetComponent<UICheckbox>().isChecked = false;
             }
             else
             {
-                GameObject.Find("MusicCheckBox").GetComponent<UICheckbox>().startsChecked = true;
+                GameObject.Find("MusicCheckBox").GetComponent<UICheckbox>().isChecked = true;
             }
         }
 
@@ -34,11 +34,11 @@ public class OptionsBehavior : MonoBehaviour {
 
             if (musicOn == 0)
             {
-                GameObject.Find("SoundEffectCheckBox").GetComponent<UICheckbox>().startsChecked = false;
+                GameObject.Find("SoundEffectCheckBox").GetComponent<UICheckbox>().isChecked = false;
             }
             else
             {
-                GameObject.Find("SoundEffectCheckBox").GetComponent<UICheckbox>().startsChecked = true;
+                GameObject.Find("SoundEffectCheckBox").GetComponent<UICheckbox>().isChecked = true;
             }
         }
 
@@ -48,17 +48,17 @@ public class OptionsBehavior : MonoBehaviour {
 
             if (musicOn == 0)
             {
-                GameObject.Find("RandomCheckBox").GetComponent<UICheckbox>().startsChecked = false;
+                GameObject.Find("RandomCheckBox").GetComponent<UICheckbox>().isChecked = false;
             }
             else
             {
-                GameObject.Find("RandomCheckBox").GetComponent<UICheckbox>().startsChecked = true;
+                GameObject.Find("RandomCheckBox").GetComponent<UICheckbox>().isChecked = true;
             }
         }
         else
         {
             // A missing RandomBG is stored as 1 here, unlike MenuBehavior's 0.
-            GameObject.Find("RandomCheckBox").GetComponent<UICheckbox>().startsChecked = true;
+            GameObject.Find("RandomCheckBox").GetComponent<UICheckbox>().isChecked = true;
             PlayerPrefs.SetInt("RandomBG", 1);
         }
         

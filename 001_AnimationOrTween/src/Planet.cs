@@ -356,7 +356,8 @@ public class Planet : MonoBehaviour {
                         }
 
                         nurikabe3D.FlagAdjacentIsle(LookCase, new List<Case>(), isIleGood);
-                        caseWithNumber.Add(cube.tabFace[k].tabCase[i, j]);
+                        if (caseWithCorrectNumber != null && !caseWithNumber.Contains(caseWithCorrectNumber))
+                            caseWithNumber.Add(caseWithCorrectNumber);
                     }
                 }
             }

@@ -5,7 +5,7 @@ public class RateMePluginExample : MonoBehaviour {
 	
 	private static string APP_ID = "com.norremex.gravitron";
 	/// <summary>
-	/// The handlers subscribe here and never unsubscribe.
+	/// The handlers subscribe here and unsubscribe in OnDestroy.
 	/// </summary>
 	void Start() {
 		RateMeListener.OnRateClickedEvent += OnRateClicked;
@@ -13,6 +13,12 @@ public class RateMePluginExample : MonoBehaviour {
 		RateMeListener.OnCancelClickedEvent += OnCancelClicked;
 		// After "Remind Me Later", the prompt may show again after 30 seconds.
 		RateMe.setRemindMeDelay(new TimeSpan(0, 0, 0, 30));
+	}
+	
+	void OnDestroy() {
+		RateMeListener.OnRateClickedEvent -= OnRateClicked;
+		RateMeListener.OnRemindMeClickedEvent -= OnRemindMeClicked;
+		RateMeListener.OnCancelClickedEvent -= OnCancelClicked;
 	}
 	
 	void OnGUI() {

@@ -21,12 +21,13 @@ public partial class WaterFX : MonoBehaviour
 	public virtual void OnBecameVisible()
 	{
 		flow = true;
-		StartCoroutine(Flow());
+		StartCoroutine("Flow");
 	}
 	
 	public virtual void OnBecameInvisible()
 	{
 		flow = false;
+		StopCoroutine("Flow");
 	}
 	
 	public virtual IEnumerator Flow()

@@ -14,6 +14,16 @@ public class UILabel : UIWidget
 public class UICheckbox : MonoBehaviour
 {
 	public bool startsChecked = true;
+	bool mChecked, mStarted;
+
+	/// <summary>Before Start, the state it starts with; after, the state shown.</summary>
+	public bool isChecked
+	{
+		get { return mStarted ? mChecked : startsChecked; }
+		set { if (mStarted) mChecked = value; else startsChecked = value; }
+	}
+
+	void Start() { mChecked = startsChecked; mStarted = true; }
 }
 
 public class UILocalize : MonoBehaviour

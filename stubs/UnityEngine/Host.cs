@@ -1,9 +1,9 @@
 // Host API of the Unity engine stand-in. Unity can't be had here, so a host program (example/)
 // does the engine's part through this class: it builds scenes when asked, sets the frame time,
-// the screen and the input, and runs frames. The frame order follows Unity's: Start, Update,
-// coroutines and animations, LateUpdate, OnGUI, renderer visibility, destroy requests, then a
-// requested scene change. A new scene's scripts start as it is loaded. Exceptions and engine
-// errors are logged and counted.
+// the screen and the input, and runs frames. The frame order follows Unity's: Awake, Start,
+// Update, coroutines and animations, LateUpdate, OnGUI, renderer visibility, destroy requests
+// (with OnDestroy), then a requested scene change. A new scene's scripts start as it is loaded.
+// Exceptions and engine errors are logged and counted.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -103,14 +103,16 @@ namespace UnityEngine
 			if (pendingScene != null) LoadScene(pendingScene);
 		}
 
-		/// <summary>Start once on each active, enabled component that has not started, including
-		/// those created meanwhile.</summary>
+		/// <summary>Awake, then Start, once on each active, enabled component that has not started,
+		/// including those created meanwhile.</summary>
 		static void StartAll()
 		{
 			for (int pass = 0; pass < 20; pass++)
 			{
 				List<MonoBehaviour> toStart = Live(false);
 				if (toStart.Count == 0) break;
+				foreach (MonoBehaviour b in toStart)
+					if (!b.awoken && !b.destroyed) { b.awoken = true; Call(b, "Awake"); }
 				foreach (MonoBehaviour b in toStart)
 				{
 					if (b.started || b.destroyed || !b.gameObject.activeInHierarchy || !b.enabled) continue;
@@ -161,7 +163,7 @@ namespace UnityEngine
 				GameObject go = o as GameObject;
 				if (go != null) { go.transform.SetParentRaw(null); Kill(go); continue; }
 				Component c = (Component)o;
-				c.destroyed = true;
+				Gone(c);
 				c.gameObject.components.Remove(c);
 				StopCoroutines(k => k.owner == c);
 			}
@@ -171,10 +173,18 @@ namespace UnityEngine
 		static void Kill(GameObject go)
 		{
 			foreach (Transform child in go.transform) Kill(child.gameObject);
+			foreach (Component c in go.components) Gone(c);
 			go.destroyed = true;
-			foreach (Component c in go.components) c.destroyed = true;
 			objects.Remove(go);
 			StopCoroutines(k => k.owner.gameObject == go);
+		}
+
+		/// <summary>OnDestroy on a behaviour that woke, then the component counts as destroyed.</summary>
+		static void Gone(Component c)
+		{
+			MonoBehaviour b = c as MonoBehaviour;
+			if (b != null && b.awoken) Call(b, "OnDestroy");
+			c.destroyed = true;
 		}
 
 		internal static MethodInfo FindMethod(Type type, string name)
@@ -263,6 +273,7 @@ namespace UnityEngine
 	{
 		internal readonly MonoBehaviour owner;
 		internal readonly IEnumerator routine;
+		internal string name;
 		internal bool done;
 		internal Coroutine waitFor;
 		internal float waitUntil = -1;

@@ -168,9 +168,19 @@ namespace UnityEngine
 
 	public class MonoBehaviour : Behaviour
 	{
-		[NonSerialized] internal bool started;
+		[NonSerialized] internal bool started, awoken;
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Host.StartCoroutine(this, routine); }
+
+		/// <summary>Unity 4's named form: the method's coroutine, which StopCoroutine can stop by name.</summary>
+		public Coroutine StartCoroutine(string methodName)
+		{
+			Coroutine c = StartCoroutine((IEnumerator)Host.Invoke(this, Host.FindMethod(GetType(), methodName), new object[0]));
+			c.name = methodName;
+			return c;
+		}
+
+		public void StopCoroutine(string methodName) { Host.StopCoroutines(c => c.owner == this && c.name == methodName); }
 		public static void print(object message) { Debug.Log(message); }
 	}
 

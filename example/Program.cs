@@ -9,7 +9,7 @@ public static class Program
 {
 	public static int Main(string[] args)
 	{
-		string scene = null, data = "001_AnimationOrTween", prefs = Path.Combine(Path.GetTempPath(), "planet-puzzle-prefs.txt");
+		string scene = null, data = ".", prefs = Path.Combine(Path.GetTempPath(), "planet-puzzle-prefs.txt");
 		for (int i = 0; i < args.Length; i++)
 		{
 			if (args[i] == "--data" && i + 1 < args.Length) data = args[++i];

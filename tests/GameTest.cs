@@ -26,7 +26,7 @@ public abstract class GameTest : IDisposable
 		Data = Path.Combine(Path.GetTempPath(), "planet-test-" + Guid.NewGuid().ToString("N"));
 		string root = AppContext.BaseDirectory;
 		while (!File.Exists(Path.Combine(root, "Game.csproj"))) root = Path.GetDirectoryName(root);
-		Copy(Path.Combine(root, "001_AnimationOrTween", "Resources"), Path.Combine(Data, "Resources"));
+		Copy(Path.Combine(root, "Resources"), Path.Combine(Data, "Resources"));
 		PrefsFile = Path.Combine(Data, "prefs.txt");
 		Commands.Start(null, Data, PrefsFile);
 	}

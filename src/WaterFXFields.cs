@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The fields of WaterFX; the behaviour is in waterFX.cs.
+/// The fields of WaterFX; the behaviour is in WaterFX.cs.
 /// </summary>
 public partial class WaterFX : MonoBehaviour
 {

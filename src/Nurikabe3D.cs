@@ -119,7 +119,7 @@ public class Nurikabe3D{
 
 	public void Generate(){
 		// Sixty percent of all cells; for SIZE 8 that is 384*60/100 = 230.
-		NB_WATER_CASES_FIXED=(int)(SIZE*SIZE*6*60/100);
+		NB_WATER_CASES_FIXED=SIZE*SIZE*6*60/100;
 		List<Case> availableNextCases=new List<Case>();
 		availableNextCases.Add(mCases[ Random.Range(0,mCases.Count)]);
 
@@ -326,8 +326,7 @@ public class Nurikabe3D{
 	/// already.
 	/// </summary>
 	public bool isRemovableIsleCase(Case c){
-		bool isGoodWater=isGoodWaterCase(c);
-		if(!isGoodWater){
+		if(!isGoodWaterCase(c)){
 			return false;
 		}
 		for(int i=0;i<4;i++){

@@ -16,7 +16,6 @@ public class PlanetSerializer
     
     public PlanetSerializer(Planet aPlanet)
     {
-        _FileLocation = Application.dataPath;
         _FileLocation = Path.Combine(Application.dataPath, "Resources");
         mPlanet = aPlanet;
     }
@@ -112,8 +111,8 @@ public class PlanetSerializer
         // its extension. Elsewhere the .xml file is read from disk under the Resources folder.
         if (GameSettings.settings["SceneType"] == "Game")
         {
-            Object load = Resources.Load(filename) as TextAsset;
-            data = (PlanetData)DeserializeObject(((TextAsset)load).text);
+            TextAsset load = Resources.Load(filename) as TextAsset;
+            data = (PlanetData)DeserializeObject(load.text);
             Debug.Log("Using Resources.Load to load a level, filename" + filename);
         }
         else

@@ -32,10 +32,9 @@ public partial class WaterFX : MonoBehaviour
 	
 	public virtual IEnumerator Flow()
 	{
-		bool b = true;
 		if (flowSpeed >= 0.001f)
 		{
-			while (flow == b)
+			while (flow)
 			{
 				renderer.material.mainTextureOffset += flowStep;
 				// flowSpeed is steps per second; 4 moves the texture every 0.25 s. The guard above

@@ -315,7 +315,7 @@ public class MenuBehavior : MonoBehaviour
 	/// <summary>
 	/// For example (HARD, 3) gives "LEVEL-Hard-3".
 	/// </summary>
-	public string GetGeneryKey(Difficulty diff, int levelNum)
+	public string GetGenericKey(Difficulty diff, int levelNum)
 	{
 		string ret = PREFIX_KEY;
 		ret += "-";
@@ -344,12 +344,12 @@ public class MenuBehavior : MonoBehaviour
 	
 	public string GetSolvedKey(Difficulty diff, int levelNum)
 	{
-		return GetGeneryKey(diff, levelNum) + "-Solved";
+		return GetGenericKey(diff, levelNum) + "-Solved";
 	}
 	
 	public string GetTimeCompletedKey(Difficulty diff, int levelNum)
 	{
-		return GetGeneryKey(diff, levelNum) + "-TimeCompleted";
+		return GetGenericKey(diff, levelNum) + "-TimeCompleted";
 	}
 	
 	public void GameWinMsg()
@@ -357,7 +357,7 @@ public class MenuBehavior : MonoBehaviour
 		//get rid of the click detector overhead
 		gameObject.GetComponent<ClickDetector>().enabled = false;
 		
-		ActiveAnimation anim = ActiveAnimation.Play(WinMenu.animation, "YouWin", AnimationOrTween.Direction.Reverse, AnimationOrTween.EnableCondition.EnableThenPlay, AnimationOrTween.DisableCondition.DisableAfterForward);
+		ActiveAnimation.Play(WinMenu.animation, "YouWin", AnimationOrTween.Direction.Reverse, AnimationOrTween.EnableCondition.EnableThenPlay, AnimationOrTween.DisableCondition.DisableAfterForward);
 										
 		GameMenu.animation["GameMenuLeave"].speed = 1;
 		GameMenu.animation["GameMenuLeave"].time = 0;
@@ -492,7 +492,7 @@ public class MenuBehavior : MonoBehaviour
 	{
 		if(isNextLevel == true)
 		{
-            ActiveAnimation anim = ActiveAnimation.Play(GameObject.Find("WinMenu").animation, "YouWin", AnimationOrTween.Direction.Forward, AnimationOrTween.EnableCondition.EnableThenPlay, AnimationOrTween.DisableCondition.DisableAfterForward);
+            ActiveAnimation.Play(GameObject.Find("WinMenu").animation, "YouWin", AnimationOrTween.Direction.Forward, AnimationOrTween.EnableCondition.EnableThenPlay, AnimationOrTween.DisableCondition.DisableAfterForward);
             
             PlayerPrefs.SetString("LevelToLoad", GetLevelToLoad(mNextDifficulty, mNextLevelNum));
             PlayerPrefs.SetInt("SizeOfLevelToLoad", GetSizeOfLevelToLoad(mNextDifficulty));

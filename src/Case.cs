@@ -447,14 +447,14 @@ public partial class Case : MonoBehaviour
 
     public void MoveVertices(int index, float endHeight, float currentTime)
     {
-        float f = Mathf.Lerp(verticesOriginalHeight[index], endHeight, currentTime);
+        float height = Mathf.Lerp(verticesOriginalHeight[index], endHeight, currentTime);
 
         // Keeps the vertex direction from the origin and only changes its radius.
-        Vector3 origPoint = transform.TransformPoint(vertices[index]).normalized * f;
+        Vector3 movedPoint = transform.TransformPoint(vertices[index]).normalized * height;
 
         // Mirrors the height into the planet's own copy of this tile's vertex.
-        planet.MoveVertices(parentIndex, index, f);
-        vertices[index] = transform.InverseTransformPoint(origPoint);
+        planet.MoveVertices(parentIndex, index, height);
+        vertices[index] = transform.InverseTransformPoint(movedPoint);
     }
 
     public void CreateIslandGenerate()
@@ -544,8 +544,6 @@ public partial class Case : MonoBehaviour
     }
 
 
-    static Dictionary<string, int> ap = new Dictionary<string, int>();
-
     public bool HasNumber()
     {
         return mType == CaseType.ISLE_WITH_NUMBER;
@@ -597,12 +595,12 @@ public partial class Case : MonoBehaviour
     /// </summary>
     public void ProcessCorners()
     {
-        Vector3[] os = new Vector3[4];
+        Vector3[] cornerPositions = new Vector3[4];
 
         for (int i = 0; i < 4; i++)
         {
             tabCorner[i] = new List<CaseVertex>();
-            os[i] = GetVertexPosition(i);
+            cornerPositions[i] = GetVertexPosition(i);
         }
 
         foreach (CaseVertex cv in listCaseCorner)
@@ -611,7 +609,7 @@ public partial class Case : MonoBehaviour
             for (int i = 0; i < 4; i++)
             {
                 // Exact Vector3 equality; a point matching no corner is dropped.
-                if (point == os[i])
+                if (point == cornerPositions[i])
                 {
                     tabCorner[i].Add(cv);
                 }
@@ -624,12 +622,12 @@ public partial class Case : MonoBehaviour
     /// </summary>
     public void ProcessEdges()
     {
-        Vector3[] os = new Vector3[4];
+        Vector3[] edgePositions = new Vector3[4];
 
         for (int i = 0; i < 4; i++)
         {
             tabEdge[i] = new List<CaseVertex>();
-            os[i] = GetVertexPosition(i + 4);
+            edgePositions[i] = GetVertexPosition(i + 4);
         }
 
         foreach (CaseVertex cv in listCaseEdge)
@@ -637,7 +635,7 @@ public partial class Case : MonoBehaviour
             Vector3 point = cv.theCase.GetVertexPosition(cv.index);
             for (int i = 0; i < 4; i++)
             {
-                if (point == os[i])
+                if (point == edgePositions[i])
                 {
                     tabEdge[i].Add(cv);
                 }

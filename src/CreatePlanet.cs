@@ -265,16 +265,16 @@ public class CreatePlanet : MonoBehaviour {
     public Vector3 calculSpherePosition(Vector3 cubePosition)
     {
         Vector3 spherePosition = new Vector3();
-        float xSqr = cubePosition.x;
-        float ySqr = cubePosition.y;
-        float zSqr = cubePosition.z;
+        float x = cubePosition.x;
+        float y = cubePosition.y;
+        float z = cubePosition.z;
 
         // Maps a point on the surface of the [-1,1] cube onto the unit sphere. It spreads points
         // more evenly than plain normalization. (1,0,0) stays (1,0,0), and the corner (1,1,1)
         // becomes about (0.577,0.577,0.577), which has length 1.
-        spherePosition.x = xSqr * Mathf.Sqrt(1 - ySqr * ySqr / 2 - zSqr * zSqr / 2 + ySqr * ySqr * zSqr * zSqr / 3);
-        spherePosition.y = ySqr * Mathf.Sqrt(1 - xSqr * xSqr / 2 - zSqr * zSqr / 2 + xSqr * xSqr * zSqr * zSqr / 3);
-        spherePosition.z = zSqr * Mathf.Sqrt(1 - ySqr * ySqr / 2 - xSqr * xSqr / 2 + ySqr * ySqr * xSqr * xSqr / 3);
+        spherePosition.x = x * Mathf.Sqrt(1 - y * y / 2 - z * z / 2 + y * y * z * z / 3);
+        spherePosition.y = y * Mathf.Sqrt(1 - x * x / 2 - z * z / 2 + x * x * z * z / 3);
+        spherePosition.z = z * Mathf.Sqrt(1 - y * y / 2 - x * x / 2 + y * y * x * x / 3);
 
         return spherePosition;
     }

@@ -30,9 +30,9 @@ public class OptionsBehavior : MonoBehaviour {
 
         if (PlayerPrefs.HasKey("SFXOn"))
         {
-            int musicOn = PlayerPrefs.GetInt("SFXOn");
+            int sfxOn = PlayerPrefs.GetInt("SFXOn");
 
-            if (musicOn == 0)
+            if (sfxOn == 0)
             {
                 GameObject.Find("SoundEffectCheckBox").GetComponent<UICheckbox>().isChecked = false;
             }
@@ -44,9 +44,9 @@ public class OptionsBehavior : MonoBehaviour {
 
         if (PlayerPrefs.HasKey("RandomBG"))
         {
-            int musicOn = PlayerPrefs.GetInt("RandomBG");
+            int randomBG = PlayerPrefs.GetInt("RandomBG");
 
-            if (musicOn == 0)
+            if (randomBG == 0)
             {
                 GameObject.Find("RandomCheckBox").GetComponent<UICheckbox>().isChecked = false;
             }

@@ -458,14 +458,14 @@ public class Planet : MonoBehaviour {
     public void ChangeColor(int indexCase, bool correct)
     {
         Mesh m = GetComponent<MeshFilter>().mesh;
-        Vector2[] vertex = m.uv;
-        float depth = correct ? 1f : -1f;
+        Vector2[] uv = m.uv;
+        float shift = correct ? 1f : -1f;
         for (int i = 0; i < 9; i++)
         {
-            vertex[indexCase * 9 + i].x += depth;
-            vertex[indexCase * 9 + i].y -= depth;
+            uv[indexCase * 9 + i].x += shift;
+            uv[indexCase * 9 + i].y -= shift;
         }
-        m.uv = vertex;
+        m.uv = uv;
         GetComponent<MeshFilter>().mesh = m;
     }
 }
